@@ -1,6 +1,7 @@
 /*
  * Applies touch gestures to the three boxes and restores their starting poses. Awake attaches a
- * TouchController and registers the handlers. A drag rotates and a pinch scales each active box.
+ * TouchController (a MouseController where there is no touch screen) and registers the handlers.
+ * A drag rotates and a pinch scales each active box.
  * When synchronous is set, both paired boxes react; otherwise only the one last hit does. TurnOff
  * pauses gestures briefly, and the cache fields are filled by CameraControl.Display and read back
  * by Reset.
@@ -59,8 +60,16 @@ public class ScreenControl : MonoBehaviour {
 
 	void Awake()
 	{
-		// Added in Awake so the callbacks are registered before the controller's first Update.
-		controller = this.gameObject.AddComponent<TouchController>();
+		// Added in Awake so the callbacks are registered before the controller's first Update; a
+		// device with no touch screen gets the mouse instead.
+		if (Input.touchSupported)
+		{
+			controller = this.gameObject.AddComponent<TouchController>();
+		}
+		else
+		{
+			controller = this.gameObject.AddComponent<MouseController>();
+		}
 		controller.Init(OnBeginEndCallback, OnMoveCallback, OnScaleCallback, OnUpdateCallback, OnEndCallback);
 	}
 

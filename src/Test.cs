@@ -17,6 +17,7 @@ public class Test : MonoBehaviour
 
     void Start()
     {
+        StartCoroutine(LoadPic());
     }
 
     void Update()
@@ -41,6 +42,7 @@ public class Test : MonoBehaviour
                 newTex.SetPixel(i, j, tex.GetPixel(i, j));
             }
         }
+        newTex.Apply();
         this.gameObject.GetComponent<Renderer>().material.mainTexture = newTex;
     }
 

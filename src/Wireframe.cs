@@ -100,6 +100,8 @@ public class Wireframe : MonoBehaviour {
 	// assigning height using normals
 	public void ChangeShape(float f) {
 		distortDis = f;
+				// No picture loaded yet: the shape stays as it is.
+				if (heightMap == null) return;
 				for (int i = 0; i < Bound; i++) {
 					Vertices [i] = originalVertices [i] + normals [i] * distortDis * .07f * heightMap[i];
 				}
