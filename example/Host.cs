@@ -253,7 +253,7 @@ public class Host
 		if (Objects.ContainsKey("Viewer"))
 		{
 			Test1 v = Objects["Viewer"].GetComponent<Test1>();
-			s.AppendLine(FormattableString.Invariant($"Viewer title={v.title.text} widthText={v.widthText.text} dataText={v.dataText.text} slider={v.Handle.value} loading={v.Loading.activeSelf} bg={v.bg.activeSelf} texImg={v.texImg.activeSelf} texImg.texture={Size(v.texImg.GetComponent<RawImage>().texture)} BG={v.BG.sizeDelta}"));
+			s.AppendLine(FormattableString.Invariant($"Viewer title={v.title.text} widthText={v.widthText.text} heightText={v.heightText.text} dataText={v.dataText.text} slider={v.Handle.value} loading={v.Loading.activeSelf} bg={v.bg.activeSelf} texImg={v.texImg.activeSelf} texImg.texture={Size(v.texImg.GetComponent<RawImage>().texture)} BG={v.BG.sizeDelta}"));
 			s.AppendLine($"Quad texture={Size(Objects["Quad"].GetComponent<Renderer>().sharedMaterial.mainTexture)}");
 			s.AppendLine($"Panel size={Objects["Panel"].GetComponent<RectTransform>().sizeDelta}");
 		}
