@@ -238,22 +238,22 @@ public class Host
 		return moved;
 	}
 
-	/// <summary>One line per object that has a state.</summary>
+	/// <summary>One line per object that has a state (Main sets the invariant culture).</summary>
 	public string State()
 	{
 		StringBuilder s = new StringBuilder();
 		foreach (GameObject box in boxes)
 		{
-			s.AppendLine(FormattableString.Invariant($"{box.name} active={box.activeSelf} material={Look(box.name)} texture={Size(box.GetComponent<Renderer>().sharedMaterial?.mainTexture)} quads={Look(box.name + "Quad1")},{Look(box.name + "Quad2")} position={box.transform.position} rotation={box.transform.rotation} scale={box.transform.localScale} moved={Moved(box):F4}"));
+			s.AppendLine($"{box.name} active={box.activeSelf} material={Look(box.name)} texture={Size(box.GetComponent<Renderer>().sharedMaterial?.mainTexture)} quads={Look(box.name + "Quad1")},{Look(box.name + "Quad2")} position={box.transform.position} rotation={box.transform.rotation} scale={box.transform.localScale} moved={Moved(box):F4}");
 		}
 		s.AppendLine($"Camera position={Camera.main.transform.position} background={Camera.main.backgroundColor}");
 		s.AppendLine($"Light active={Objects["Light"].activeSelf}");
 		ScreenControl control = Objects["Control"].GetComponent<ScreenControl>();
-		s.AppendLine(FormattableString.Invariant($"Control synchronous={control.synchronous} selected={control.selected} dis={control.dis}"));
+		s.AppendLine($"Control synchronous={control.synchronous} selected={control.selected} dis={control.dis}");
 		if (Objects.ContainsKey("Viewer"))
 		{
 			Test1 v = Objects["Viewer"].GetComponent<Test1>();
-			s.AppendLine(FormattableString.Invariant($"Viewer title={v.title.text} widthText={v.widthText.text} heightText={v.heightText.text} dataText={v.dataText.text} slider={v.Handle.value} loading={v.Loading.activeSelf} bg={v.bg.activeSelf} texImg={v.texImg.activeSelf} texImg.texture={Size(v.texImg.GetComponent<RawImage>().texture)} BG={v.BG.sizeDelta}"));
+			s.AppendLine($"Viewer title={v.title.text} widthText={v.widthText.text} heightText={v.heightText.text} dataText={v.dataText.text} slider={v.Handle.value} loading={v.Loading.activeSelf} bg={v.bg.activeSelf} texImg={v.texImg.activeSelf} texImg.texture={Size(v.texImg.GetComponent<RawImage>().texture)} BG={v.BG.sizeDelta}");
 			s.AppendLine($"Quad texture={Size(Objects["Quad"].GetComponent<Renderer>().sharedMaterial.mainTexture)}");
 			s.AppendLine($"Panel size={Objects["Panel"].GetComponent<RectTransform>().sizeDelta}");
 		}

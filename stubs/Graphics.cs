@@ -117,7 +117,10 @@ namespace UnityEngine
 			get
 			{
 				foreach (GameObject go in GameObject.all)
-					if (go.activeSelf && go.tag == "MainCamera" && go.GetComponent<Camera>() != null) return go.GetComponent<Camera>();
+				{
+					Camera camera = go.GetComponent<Camera>();
+					if (go.activeSelf && go.tag == "MainCamera" && camera != null) return camera;
+				}
 				return null;
 			}
 		}
@@ -164,8 +167,9 @@ namespace UnityEngine
 						if (Math.Abs(o) > h) far = -1;
 						continue;
 					}
-					near = Math.Max(near, Math.Min((-h - o) / d, (h - o) / d));
-					far = Math.Min(far, Math.Max((-h - o) / d, (h - o) / d));
+					float enter = (-h - o) / d, exit = (h - o) / d;
+					near = Math.Max(near, Math.Min(enter, exit));
+					far = Math.Min(far, Math.Max(enter, exit));
 				}
 				if (near <= far)
 				{
