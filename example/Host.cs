@@ -177,10 +177,11 @@ public class Host
 				Input.mousePosition = new Vector3(touch.position.x, touch.position.y, 0);
 				break;
 			case "pinch":
+				TouchPhase phase = Enum.Parse<TouchPhase>(a[1], true);
 				Input.touches = new[]
 				{
-					new Touch { phase = TouchPhase.Moved, position = new Vector2(F(a[1]), F(a[2])) },
-					new Touch { phase = TouchPhase.Moved, position = new Vector2(F(a[3]), F(a[4])) }
+					new Touch { phase = phase, position = new Vector2(F(a[2]), F(a[3])) },
+					new Touch { phase = phase, position = new Vector2(F(a[4]), F(a[5])) }
 				};
 				break;
 			case "mouse":

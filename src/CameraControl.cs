@@ -8,6 +8,7 @@
  * Display only touches boxes that are already active.
  */
 using System;
+using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -229,14 +230,16 @@ public class CameraControl : MonoBehaviour
 	/// Loads two bundled images from streaming assets into both paired boxes and shows them
 	/// textured with a deform value of 0.7, with no host involved.
 	/// </summary>
-	public void test() {
+	public IEnumerator test() {
         box.SetActive(true);
         box2.SetActive(true);
         WWW www = new WWW("file:///" + Application.streamingAssetsPath + "/test.png");
+        yield return www;
         tex = new Texture2D(Width,Height);
         www.LoadImageIntoTexture(tex);
         wireFrame.LoadPicture(tex);
         www = new WWW("file:///" + Application.streamingAssetsPath + "/383.jpg");
+        yield return www;
         tex2 = new Texture2D(Width, Height);
         www.LoadImageIntoTexture(tex2);
         wireFrame2.LoadPicture(tex2);

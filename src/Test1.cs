@@ -244,13 +244,15 @@ public class Test1 : MonoBehaviour
     /// <summary>
     /// Loads both bundled images into the two boxes and redraws with the value 0.7.
     /// </summary>
-    public void test()
+    public IEnumerator test()
     {
         WWW www = new WWW("file:///" + Application.streamingAssetsPath + "/test.png");
+        yield return www;
         tex = new Texture2D(Width, Height);
         www.LoadImageIntoTexture(tex);
         wireFrame.LoadPicture(tex);
         www = new WWW("file:///" + Application.streamingAssetsPath + "/383.jpg");
+        yield return www;
         tex2 = new Texture2D(Width, Height);
         www.LoadImageIntoTexture(tex2);
         wireFrame2.LoadPicture(tex2);

@@ -55,12 +55,14 @@ public class TouchController : PlatformController
             oneTouch = Input.touches[0];
             twoTouch = Input.touches[1];
 
+            // A finger touching down starts a new pinch, so its first move measures from here.
+            if (oneTouch.phase == TouchPhase.Began || twoTouch.phase == TouchPhase.Began)
+            {
+                lastScaleDistance = Vector2.Distance(oneTouch.position, twoTouch.position);
+            }
             if (oneTouch.phase == TouchPhase.Moved && twoTouch.phase == TouchPhase.Moved)
             {
                 scaleDistance = Vector2.Distance(oneTouch.position, twoTouch.position);
-                // lastScaleDistance is only updated while both fingers move, so the first frame of
-                // a new pinch measures from where the previous pinch stopped, or from 0 before any
-                // pinch.
                 scaleCallback((scaleDistance - lastScaleDistance) / rate);
                 lastScaleDistance = scaleDistance;
             }

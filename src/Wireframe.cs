@@ -39,7 +39,7 @@ public class Wireframe : MonoBehaviour {
 				int x = texture.width;
 				int y = texture.height;
 				originalVertices = GetComponent<MeshFilter>().mesh.vertices;
-				transform.localScale = new Vector3(transform.localScale.x, y * transform.localScale.y / x, transform.localScale.z);
+				transform.localScale = new Vector3(transform.localScale.x, y * transform.localScale.x / x, transform.localScale.z);
 				min = 240f;
 				heightMap = new float[Bound];
 				for (int i = 0; i < Bound; i++)

@@ -55,7 +55,7 @@ namespace UnityEngine
 			return default;
 		}
 
-		/// <summary>Calls the method of that name on each component, turning a text value into its parameter's type.</summary>
+		/// <summary>Calls the method of that name on each component, turning a text value into its parameter's type; a method that returns IEnumerator runs as a coroutine.</summary>
 		public void SendMessage(string methodName, object value)
 		{
 			bool received = false;
@@ -66,7 +66,7 @@ namespace UnityEngine
 					ParameterInfo[] p = m.GetParameters();
 					if (m.Name != methodName || p.Length > 1) continue;
 					received = true;
-					try { m.Invoke(c, p.Length == 0 ? null : new[] { Convert.ChangeType(value, p[0].ParameterType, CultureInfo.InvariantCulture) }); }
+					try { if (m.Invoke(c, p.Length == 0 ? null : new[] { Convert.ChangeType(value, p[0].ParameterType, CultureInfo.InvariantCulture) }) is IEnumerator routine) Engine.Resume(routine); }
 					catch (Exception e) { Engine.Report(e); }
 					break;
 				}
@@ -115,6 +115,8 @@ namespace UnityEngine
 	{
 		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		static List<IEnumerator> routines = new List<IEnumerator>();
+		/// <summary>The number of frames stepped since Clear.</summary>
+		internal static int frame;
 
 		/// <summary>Empties the scene and the input, for a new scene.</summary>
 		public static void Clear()
@@ -122,6 +124,7 @@ namespace UnityEngine
 			GameObject.all.Clear();
 			behaviours.Clear();
 			routines.Clear();
+			frame = 0;
 			Input.EndFrame();
 			Input.mousePosition = new Vector3(0, 0, 0);
 			Input.touchSupported = true;
@@ -131,6 +134,7 @@ namespace UnityEngine
 		/// <summary>One frame: Start once, then Update, on each behaviour of an active object, then the coroutines that yielded before this frame.</summary>
 		public static void Step()
 		{
+			frame++;
 			List<IEnumerator> waiting = routines;
 			routines = new List<IEnumerator>();
 			foreach (MonoBehaviour b in behaviours.ToArray())

@@ -69,12 +69,14 @@ namespace UnityEngine
 		public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
 	}
 
-	/// <summary>Reads the file of a file:// URL at once; a coroutine that yields it goes on next frame.</summary>
+	/// <summary>Reads the file of a file:// URL, which counts as downloaded from the next frame on, so a coroutine that yields it goes on then; before that LoadImageIntoTexture leaves the texture untouched.</summary>
 	public class WWW
 	{
 		public readonly byte[] bytes;
+		readonly int frame = Engine.frame;
 		public WWW(string url) { bytes = File.ReadAllBytes(url.Substring("file://".Length)); }
-		public void LoadImageIntoTexture(Texture2D texture) { texture.LoadImage(bytes); }
+		bool isDone => Engine.frame > frame;
+		public void LoadImageIntoTexture(Texture2D texture) { if (isDone) texture.LoadImage(bytes); }
 	}
 
 	public class WaitForEndOfFrame { }

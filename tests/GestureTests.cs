@@ -28,15 +28,15 @@ public class GestureTests
 	{
 		Host host = Play.Paired();
 		ScreenControl control = host.Get<ScreenControl>("Control");
-		Play.Run(host, "pinch 100 100 300 300");
+		Play.Run(host, "pinch began 100 100 200 200", "pinch moved 100 100 300 300");
 		Assert.Equal(1.15, host.Transform("Box").localScale.x, 3);
 		Assert.Equal(50.15, control.dis, 3);
 
 		control.dis = 89.95f;
-		Play.Run(host, "pinch 100 100 400 400");
+		Play.Run(host, "pinch moved 100 100 400 400");
 		Assert.Equal(90, control.dis);
 		control.dis = 30.05f;
-		Play.Run(host, "pinch 100 100 101 101");
+		Play.Run(host, "pinch moved 100 100 101 101");
 		Assert.Equal(30, control.dis);
 	}
 
@@ -44,7 +44,7 @@ public class GestureTests
 	public void TurnOff_ignores_gestures_for_0_3_seconds()
 	{
 		Host host = Play.Paired();
-		Play.Run(host, "Control TurnOff", "touch moved 1440 540 100 0", "pinch 100 100 300 300");
+		Play.Run(host, "Control TurnOff", "touch moved 1440 540 100 0", "pinch began 100 100 200 200", "pinch moved 100 100 300 300");
 		Assert.Equal(Play.Identity, host.Transform("Box").rotation.ToString());
 		Assert.Equal(1, host.Transform("Box").localScale.x);
 		Play.Run(host, "wait 0.3", "touch moved 1440 540 100 0");
@@ -55,7 +55,7 @@ public class GestureTests
 	public void Reset_sets_synchronous_and_puts_each_box_back_in_its_cached_pose()
 	{
 		Host host = Play.Paired();
-		Play.Run(host, "Camera Display 0", "touch moved 1440 540 100 0", "pinch 100 100 300 300", "Control Reset 2");
+		Play.Run(host, "Camera Display 0", "touch moved 1440 540 100 0", "pinch began 100 100 200 200", "pinch moved 100 100 300 300", "Control Reset 2");
 		Assert.False(host.Get<ScreenControl>("Control").synchronous);
 		Assert.Equal(Play.Identity, host.Transform("Box2").rotation.ToString());
 		Assert.Equal("(1.00, 0.50, 1.00)", host.Transform("Box2").localScale.ToString());
@@ -74,8 +74,9 @@ public class GestureTests
 		Frame(new Touch { phase = TouchPhase.Began, position = at });
 		Frame(new Touch { phase = TouchPhase.Moved, position = at, deltaPosition = new Vector2(100, 50) });
 		Frame(new Touch { phase = TouchPhase.Ended, position = at });
-		Frame(new Touch { phase = TouchPhase.Moved }, new Touch { phase = TouchPhase.Moved, position = new Vector2(30, 40) });
-		Assert.Equal(new[] { "begin (10.00, 20.00)", "update", "move (2.00, 1.00)", "update", "end (10.00, 20.00)", "update", "scale 1", "update" }, calls);
+		Frame(new Touch { phase = TouchPhase.Stationary }, new Touch { phase = TouchPhase.Began, position = new Vector2(30, 40) });
+		Frame(new Touch { phase = TouchPhase.Moved }, new Touch { phase = TouchPhase.Moved, position = new Vector2(60, 80) });
+		Assert.Equal(new[] { "begin (10.00, 20.00)", "update", "move (2.00, 1.00)", "update", "end (10.00, 20.00)", "update", "update", "scale 1", "update" }, calls);
 	}
 
 	static void Frame(params Touch[] touches)

@@ -91,7 +91,7 @@ public class Test1Tests
 	public void Test_puts_the_bundled_images_into_both_boxes_at_0_7()
 	{
 		Host host = new Host("Test1", 1920, 1080, false);
-		Play.Run(host, "Viewer test");
+		Play.Run(host, "Viewer test", "wait 0");
 		Test1 viewer = host.Get<Test1>("Viewer");
 		Assert.Equal((64, 48), (viewer.tex.width, viewer.tex.height));
 		Assert.Equal((48, 64), (viewer.tex2.width, viewer.tex2.height));

@@ -99,7 +99,7 @@ public class ViewerTests
 	public void Test_puts_the_bundled_images_into_both_boxes()
 	{
 		Host host = new Host("CameraControl", 1920, 1080, false);
-		Play.Run(host, "Camera test");
+		Play.Run(host, "Camera test", "wait 0");
 		CameraControl viewer = host.Get<CameraControl>("Camera");
 		Assert.True(host.Objects["Box"].activeSelf && host.Objects["Box2"].activeSelf);
 		Assert.Equal((64, 48), (viewer.tex.width, viewer.tex.height));
@@ -134,6 +134,8 @@ public class ViewerTests
 		Vector3[] vertices = host.Get<MeshFilter>("Box").mesh.vertices;
 		Assert.Equal(0, vertices[0].z, 4);
 		Assert.Equal(-0.07 * Play.Height, vertices[Wireframe.Bound - 1].z, 4);
+		Assert.Equal(0.5, host.Transform("Box").localScale.y, 3);
+		Play.Run(host, "Camera setSecondBytes " + Play.Split);
 		Assert.Equal(0.5, host.Transform("Box").localScale.y, 3);
 	}
 
