@@ -66,7 +66,11 @@ namespace UnityEngine
 					ParameterInfo[] p = m.GetParameters();
 					if (m.Name != methodName || p.Length > 1) continue;
 					received = true;
-					try { if (m.Invoke(c, p.Length == 0 ? null : new[] { Convert.ChangeType(value, p[0].ParameterType, CultureInfo.InvariantCulture) }) is IEnumerator routine) Engine.Resume(routine); }
+					try
+					{
+						object result = m.Invoke(c, p.Length == 0 ? null : new[] { Convert.ChangeType(value, p[0].ParameterType, CultureInfo.InvariantCulture) });
+						if (result is IEnumerator routine) Engine.Resume(routine);
+					}
 					catch (Exception e) { Engine.Report(e); }
 					break;
 				}
