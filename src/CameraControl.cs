@@ -180,7 +180,6 @@ public class CameraControl : MonoBehaviour
 					box.GetComponent<Renderer>().material = SkinMat;
 					quad1.GetComponent<Renderer>().material = QuadMat;
 					quad2.GetComponent<Renderer>().material = QuadMat;
-                    Vector3 pos = Camera.main.transform.position;
 					Light.SetActive(false);
 					box.GetComponent<Renderer>().material.mainTexture = tex;
 					break;

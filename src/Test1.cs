@@ -173,7 +173,6 @@ public class Test1 : MonoBehaviour
 
 					bg.SetActive(true);
 					texImg.SetActive(true);
-					Vector3 pos = Camera.main.transform.position;
 					// The comparison view shifts the camera 1 unit left and shows the original
 					// image in texImg beside the shape.
 					control.originalX = -1;
