@@ -70,7 +70,7 @@ public class CameraControl : MonoBehaviour
 
             // Width over height is below 1 in portrait, e.g. 1080/1920 = 0.5625, so a unit box
             // becomes 0.5625 wide and tall with depth fixed at 5; both boxes share this scale.
-            float scale = (float)Screen.width / (float)Screen.height;
+            float scale = x / y;
             Vector3 scaledata = box.transform.localScale;
             scaledata.x *= scale;
             scaledata.y *= scale;

@@ -36,7 +36,7 @@ public class TouchController : PlatformController
 				//单点触控，屏幕滑动
 				if (moveCallback != null)
 				{
-					moveCallback(oneTouch.position, new Vector2(oneTouch.deltaPosition.x, oneTouch.deltaPosition.y) / rate);
+					moveCallback(oneTouch.position, oneTouch.deltaPosition / rate);
 				}
 			}
 			else if (oneTouch.phase == TouchPhase.Ended)
