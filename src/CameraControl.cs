@@ -268,7 +268,7 @@ public class CameraControl : MonoBehaviour
     /// </summary>
     public void setFirstBytes(string byteStr)
     {
-        tex2 = getEncodeSprite(Convert.FromBase64String(byteStr), Width, Height);
+        tex2 = getDecodedTexture(Convert.FromBase64String(byteStr), Width, Height);
         wireFrame2.LoadPicture(tex2);
         box2.SetActive(true);
     }
@@ -278,7 +278,7 @@ public class CameraControl : MonoBehaviour
     /// </summary>
     public void setSecondBytes(string byteStr)
     {
-        tex = getEncodeSprite(Convert.FromBase64String(byteStr), Width, Height);
+        tex = getDecodedTexture(Convert.FromBase64String(byteStr), Width, Height);
         wireFrame.LoadPicture(tex);
         box.SetActive(true);
 
@@ -293,7 +293,7 @@ public class CameraControl : MonoBehaviour
     public void setSingleBytes(string byteStr)
     {
         singleBox.SetActive(true);
-        singleTex = getEncodeSprite(Convert.FromBase64String(byteStr), Width, Height);
+        singleTex = getDecodedTexture(Convert.FromBase64String(byteStr), Width, Height);
         singleWF.LoadPicture(singleTex);
 
         AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
@@ -304,15 +304,15 @@ public class CameraControl : MonoBehaviour
     /// Decodes PNG or JPG bytes into a new texture; width and height only set the initial size
     /// because LoadImage resizes to the image. An exception while loading yields null.
     /// </summary>
-    private Texture2D getEncodeSprite(byte[] iconBytes, int width, int height)
+    private Texture2D getDecodedTexture(byte[] imageBytes, int width, int height)
     {
-        Debug.Log(iconBytes.Length + "|" + width + "|" + height);
+        Debug.Log(imageBytes.Length + "|" + width + "|" + height);
         // 利用图片的信息创建Texture2D对象
         Texture2D texture = new Texture2D(width, height);
         try
         {
             // 将bytes数组最为图片数据，创建图片                
-            texture.LoadImage(iconBytes);
+            texture.LoadImage(imageBytes);
             return texture;
         }
         catch (Exception)

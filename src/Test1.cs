@@ -214,7 +214,7 @@ public class Test1 : MonoBehaviour
 	public void gerEncodeBytes(string byteStr)
 	{
 		// Only the first box gets the image, and the host is told once it is loaded.
-		tex = getEncodeSprite(Convert.FromBase64String(byteStr), Width, Height);
+		tex = getDecodedTexture(Convert.FromBase64String(byteStr), Width, Height);
 		wireFrame.LoadPicture(tex);
 
 		AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
@@ -222,16 +222,16 @@ public class Test1 : MonoBehaviour
 		jo.Call("ProcessImageDone");
 	}
 
-	private Texture2D getEncodeSprite(byte[] iconBytes, int width, int height)
+	private Texture2D getDecodedTexture(byte[] imageBytes, int width, int height)
 	{
 		// LoadImage resizes the texture to the decoded image, and an exception yields null.
-		Debug.Log(iconBytes.Length + "|" + width + "|" + height);
+		Debug.Log(imageBytes.Length + "|" + width + "|" + height);
 		// 利用图片的信息创建Texture2D对象
 		Texture2D texture = new Texture2D(width, height);
 		try
 		{
 			// 将bytes数组最为图片数据，创建图片                
-			texture.LoadImage(iconBytes);
+			texture.LoadImage(imageBytes);
 			return texture;
 		}
 		catch (Exception)
