@@ -70,10 +70,10 @@ public class ScreenControl : MonoBehaviour {
 		{
 			controller = this.gameObject.AddComponent<MouseController>();
 		}
-		controller.Init(OnBeginEndCallback, OnMoveCallback, OnScaleCallback, OnUpdateCallback, OnEndCallback);
+		controller.Init(OnBeginCallback, OnMoveCallback, OnScaleCallback, OnUpdateCallback, OnEndCallback);
 	}
 
-	void OnBeginEndCallback(Vector2 position)
+	void OnBeginCallback(Vector2 position)
 	{
 
 	}
