@@ -72,7 +72,7 @@ namespace UnityEngine
 	/// <summary>Reads the file of a file:// URL, which counts as downloaded from the next frame on, so a coroutine that yields it goes on then; before that LoadImageIntoTexture leaves the texture untouched.</summary>
 	public class WWW
 	{
-		public readonly byte[] bytes;
+		readonly byte[] bytes;
 		readonly int frame = Engine.frame;
 		public WWW(string url) { bytes = File.ReadAllBytes(url.Substring("file://".Length)); }
 		bool isDone => Engine.frame > frame;
